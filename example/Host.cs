@@ -98,7 +98,7 @@ public static class Host
         var screen = mm == null
             ? $"bottle velocity ({GM.Inst.bottle.velocity.x}, {GM.Inst.bottle.velocity.y}) | canSwipe {GM.Inst.canSwipe}"
             : $"money {mm.moneyTxt.text} | {mm.bottleImg.sprite.name} | {(mm.buyPnl.activeSelf ? "buy for " + mm.costTxt.text : "")}"
-                + $"{(mm.playBtn.activeSelf ? "play" : "")} | regime buttons:{string.Concat(Enumerable.Range(0, 3).Where(i => mm.buyRegimeBtns[i].activeSelf).Select(i => " " + i))}"
+                + $"{(mm.playBtn.activeSelf ? "play" : "")} | regime buttons:{string.Concat(mm.buyRegimeBtns.Select((b, i) => b.activeSelf ? " " + i : ""))}"
                 + (mm.loadingPnl.activeSelf ? " | loading" : "");
         Console.WriteLine($"{screen} | dx {ss.dx} dy {ss.dy}");
     }
