@@ -100,10 +100,14 @@ public class MM : MonoBehaviour
 
         for (int i = 0; i < buyRegimeBtns.Length; i++)
         {
-            // A missing regime key reads as 0, so its buy button stays shown.
+            // A missing regime key reads as 0, so its buy button is shown.
             if (PlayerPrefs.GetInt("boughtRegime" + (i + 1)) == 1)
             {
                 buyRegimeBtns[i].SetActive(false);
+            }
+            else
+            {
+                buyRegimeBtns[i].SetActive(true);
             }
         }
 

@@ -31,6 +31,7 @@ public class SimpleSwipe : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             isOn = false;
+            b = false;
             dy = 0;
             dx = 0;
         }
