@@ -10,9 +10,9 @@ public class SimpleSwipe : MonoBehaviour
     float mouseCurrY, mousePrevY;
     public float dx, dy;
     public bool isOn = true;
-    bool b;
+    bool tracking;
     public bool isUnscaledDeltaTime;
-    float dt;
+    float timeLeft;
 
     void Update()
     {
@@ -20,8 +20,8 @@ public class SimpleSwipe : MonoBehaviour
         {
             // Tracking runs for up to 1000 s after a press. Prev equals curr, so the first delta
             // is 0.
-            dt = 1000;
-            b = true;
+            timeLeft = 1000;
+            tracking = true;
             dy = 0;
             mouseCurrX = Input.mousePosition.x;
             mousePrevX = mouseCurrX;
@@ -31,29 +31,29 @@ public class SimpleSwipe : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             isOn = false;
-            b = false;
+            tracking = false;
             dy = 0;
             dx = 0;
         }
 
-        if (dt < 0)
+        if (timeLeft < 0)
         {
-            dt = 0;
-            b = false;
+            timeLeft = 0;
+            tracking = false;
         }
         else
         {
             if (isUnscaledDeltaTime)
             {
-                dt -= Time.unscaledDeltaTime;
+                timeLeft -= Time.unscaledDeltaTime;
             }
             else
             {
-                dt -= Time.deltaTime;
+                timeLeft -= Time.deltaTime;
             }
         }
 
-        if (b)
+        if (tracking)
         {
             mousePrevX = mouseCurrX;
             mouseCurrX = Input.mousePosition.x;
