@@ -128,12 +128,12 @@ public class MM : MonoBehaviour
     }
 
     /// <summary>
-    /// b true moves to the next bottle, false to the previous. It stops at both ends but still
+    /// next true moves to the next bottle, false to the previous. It stops at both ends but still
     /// refreshes the buy panel.
     /// </summary>
-    public void SwipeBotlleShop(bool b)
+    public void SwipeBotlleShop(bool next)
     {
-        if (b)
+        if (next)
         {
             if (currBottle + 1 < bottleImages.Length)
             {
