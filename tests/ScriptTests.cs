@@ -2,11 +2,11 @@ using UnityEngine;
 using Xunit;
 
 // One class, so the tests that share the engine's and the scripts' static state never run in parallel.
-public class JobTests
+public class ScriptTests
 {
     MM mm;
 
-    public JobTests()
+    public ScriptTests()
     {
         PlayerPrefs.DeleteAll();
         Open();
